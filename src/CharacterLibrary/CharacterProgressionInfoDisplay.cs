@@ -47,9 +47,9 @@ namespace ELLEDEX.UI.MainMenu.CharacterLibrary
         #region Properties
 
         /// <summary>
-        /// Returned as a Button, which relies on UIButton deriving from it.
+        /// Returned as a UIButton, whose pointer events the library menu subscribes to.
         /// </summary>
-        public UnityEngine.UI.Button LifetimeStatsButton
+        public UIButton LifetimeStatsButton
         {
             get
             {

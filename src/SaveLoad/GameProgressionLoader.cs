@@ -1,0 +1,10 @@
+namespace ELLEDEX.SaveLoad
+{
+	public static class GameProgressionLoader
+	{
+		public static void OnBackToMainMenu()
+		{
+			SaveLoadManager.RemoveProgressionFromCache();
+		}
+	}
+}
