@@ -36,7 +36,7 @@ namespace Example
 		}
 	}
 
-	/// <summary>The engine's part: builds the scenes as they are loaded, runs the frames and turns typed lines into input.</summary>
+	/// <summary>The engine's part: builds the scenes, runs the frames and turns typed lines into input.</summary>
 	public sealed class Host : IDisposable
 	{
 		public static readonly string[] s_arStoryActGuids =

@@ -59,6 +59,7 @@ namespace ELLEDEX.UI.MainMenu
 			OnStartGame = null;
 
 			MkMovementChoiceMenu.OnShow -= OnShowMkMovementChoice;
+			CharacterCreator.OnCharacterCreationFinished -= OnCharacterCreationFinished;
 		}
 
 		protected override void Awake()
@@ -161,10 +162,10 @@ namespace ELLEDEX.UI.MainMenu
 			UIManager.PlayOneShotSFX( UIManager.UIConstants.StartGameSFX );
 			SaveLoadManager.SetPlayerOneCharacterName( _strCharacterName );
 
-			// The same rule set is pushed and then popped for all players.
+			// The loading rule set takes the menu's place for all players.
 			ControllerMapRuleSet eControllerMapRuleSet = ControllerMapRuleSet.MainMenuLoading;
 			MonoBehaviourSingleton<RewiredControllerManager>.Instance.PushControllerMapRuleSetAllPlayers( eControllerMapRuleSet );
-			MonoBehaviourSingleton<RewiredControllerManager>.Instance.PopControllerMapRuleSetAllPlayers( eControllerMapRuleSet );
+			MonoBehaviourSingleton<RewiredControllerManager>.Instance.PopControllerMapRuleSetAllPlayers( ControllerMapRuleSet.MainMenu );
 			// The state is set to GameLoading before the fade, so a return to the main menu later
 			// skips the title intro.
 			GameStateManager.SetGameState( GameStateManager.GameState.GameLoading );

@@ -31,6 +31,7 @@ namespace Tests
 			File.WriteAllText( session.strPath( "LastPlayedCharacter.txt" ), "Ada" );
 
 			Assert.Equal( "Starting Game with Character Ada\nUIAudio plays StartGame\nLoadingScreen shown\nscene StartGame loaded\n", session.Run( "click Play" ) );
+			Assert.False( Rewired.ReInput.players.GetPlayer( 0 ).isPlaying );
 		}
 
 		[Fact]

@@ -92,6 +92,8 @@ namespace ELLEDEX.UI.MainMenu.CharacterLibrary
         /// </summary>
         public void SetCharacter(string _strCharacterName)
         {
+            if (gameObject.activeSelf)
+                StatTracker.Instance?.DisposeLifetimeStats();
             // Hidden until the load callback shows it again, so a null or empty name leaves the
             // panel hidden.
             gameObject.SetActive(false);
