@@ -103,9 +103,7 @@ namespace ELLEDEX.UI.MainMenu
 			bool bCanStartWithLastSavedProgressionFile = MonoBehaviourSingleton<SaveLoadManager>.Instance.bCanStartGameWithLastSavedProgressionFile( out strLastSavedCharacterName );
 			// If a last-saved progression file can be used, Play starts that character straight
 			// away and skips the library.
-			bool bStartLastSavedCharacter = bCanStartWithLastSavedProgressionFile;
-				
-			if( bStartLastSavedCharacter )
+			if( bCanStartWithLastSavedProgressionFile )
 			{
 				TryStartGameWithCharacterFromMainMenu( strLastSavedCharacterName );
 				return;
@@ -163,8 +161,7 @@ namespace ELLEDEX.UI.MainMenu
 			SaveLoadManager.SetPlayerOneCharacterName( _strCharacterName );
 
 			// The loading rule set takes the menu's place for all players.
-			ControllerMapRuleSet eControllerMapRuleSet = ControllerMapRuleSet.MainMenuLoading;
-			MonoBehaviourSingleton<RewiredControllerManager>.Instance.PushControllerMapRuleSetAllPlayers( eControllerMapRuleSet );
+			MonoBehaviourSingleton<RewiredControllerManager>.Instance.PushControllerMapRuleSetAllPlayers( ControllerMapRuleSet.MainMenuLoading );
 			MonoBehaviourSingleton<RewiredControllerManager>.Instance.PopControllerMapRuleSetAllPlayers( ControllerMapRuleSet.MainMenu );
 			// The state is set to GameLoading before the fade, so a return to the main menu later
 			// skips the title intro.
@@ -254,8 +251,7 @@ namespace ELLEDEX.UI.MainMenu
 			// covered while it loads.
 			LoadingScreen.RequestFadeOut();
 
-			ControllerMapRuleSet eControllerMapRuleSet = ControllerMapRuleSet.MainMenu;
-			MonoBehaviourSingleton<RewiredControllerManager>.Instance.PushControllerMapRuleSetAllPlayers( eControllerMapRuleSet );
+			MonoBehaviourSingleton<RewiredControllerManager>.Instance.PushControllerMapRuleSetAllPlayers( ControllerMapRuleSet.MainMenu );
 		}
 
 		private static void OnLibraryCharacterChosen( string _strCharacterName )
