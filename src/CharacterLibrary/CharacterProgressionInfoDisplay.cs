@@ -128,8 +128,8 @@ namespace ELLEDEX.UI.MainMenu.CharacterLibrary
 
                 string strCurrentStoryActKey = MonoBehaviourSingleton<SaveLoadManager>.Instance.LoadProgressionDataWithKey<string>("CurrentStoryAct", null);
                 string strCurrentStoryActLocalized = null;
-                if (strCurrentStoryActKey != null && m_dictStoryActTexts.TryGetValue(strCurrentStoryActKey, out var Locstring))
-                    strCurrentStoryActLocalized = Locstring.GetLocalizedString();
+                if (strCurrentStoryActKey != null && m_dictStoryActTexts.TryGetValue(strCurrentStoryActKey, out var storyActText))
+                    strCurrentStoryActLocalized = storyActText.GetLocalizedString();
 
                 // Used when no act is saved or the saved key is not among the four mapped acts.
                 m_txtStoryAct.text = strCurrentStoryActLocalized ?? "NO STORY ACT SAVED";
